@@ -6,10 +6,6 @@ using System.Runtime.InteropServices;
 
 namespace TorbeRel.OmronCore
 {
-    public delegate void ProcessStartedEventHandler(); // parameterless, because view control will just ask for statuses
-    public delegate void ProcessClosedEventHandler();
-    public delegate void ErrorProcedureEventHandler(int errorKind);
-    public delegate void MeasureDataUpdateEventHandler(ulong timestamp, int stat, float x, float y, float a, float s);
 
     [
     ProgId("TorbeRel.OmronFQ2Control"),
@@ -645,12 +641,372 @@ namespace TorbeRel.OmronCore
         }
 
         [ComVisible(true)]
+        public int getCameraData(int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetCameraData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getCameraData(int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetCameraData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getCameraData(int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetCameraData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getErrorCode()
+        {
+            try {
+                return coreRA.GetErrorCode();
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getLinkOutputData(int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetLinkOutputData(dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getLinkOutputData(int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetLinkOutputData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getLinkOutputData(int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetLinkOutputData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getMeasureItemData(int itemNo, int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetMeasureItemData(itemNo, dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getMeasureItemData(int itemNo, int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetMeasureItemData(itemNo, dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getMeasureItemData(int itemNo, int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetMeasureItemData(itemNo, dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getMeasureItemFigure(int itemNo, int figureNo, ref int[] figure)
+        {
+            try {
+                return coreRA.GetMeasureItemFigure(itemNo, figureNo, ref figure);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getMeasureOut()
+        {
+            try {
+                return coreRA.GetMeasureOut();
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getNoprotocolOutputData(int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetNoprotocolOutputData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getNoprotocolOutputData(int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetNoprotocolOutputData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getNoprotocolOutputData(int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetNoprotocolOutputData(dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getParallelData(int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetParallelData(dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getParallelData(int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetParallelData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getParallelData(int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetParallelData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getParallelJudgeData(int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetParallelJudgeData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getParallelJudgeData(int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetParallelJudgeData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getParallelJudgeData(int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetParallelJudgeData(dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getPort(string ioIdent, int portKind, int portNo)
+        {
+            try {
+                return coreRA.GetPort(ioIdent, portKind, portNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getPositionItemData(int itemNo, int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetPositionItemData(itemNo, dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getPositionItemData(int itemNo, int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetPositionItemData(itemNo, dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getPositionItemData(int itemNo, int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetPositionItemData(itemNo, dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getPositionItemFigure(int itemNo, int figureNo, ref int[] figure)
+        {
+            try {
+                return coreRA.GetPositionItemFigure(itemNo, figureNo, ref figure);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getRetryData(int dataNo, ref double data)
+        {
+            try {
+                return coreRA.GetRetryData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getRetryData(int dataNo, ref string data)
+        {
+            try {
+                return coreRA.GetRetryData(dataNo, ref data, 0);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getRetryData(int dataNo, ref int data)
+        {
+            try {
+                return coreRA.GetRetryData(dataNo, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
         public int getRunMode()
         {
             try {
                 return coreRA.GetRunMode();
             } catch (Exception) {
                 return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int getSystemData(string dataIdent0, string dataIdent1, ref int data)
+        {
+            try {
+                return coreRA.GetSystemData(dataIdent0, dataIdent1, ref data);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public double getTotalData(int kind)
+        {
+            try {
+                return coreRA.GetTotalData(kind);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int imageUpdate()
+        {
+            try {
+                return coreRA.ImageUpdate();
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int ioMonitorStart()
+        {
+            try {
+                return coreRA.IoMonitorStart();
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int ioMonitorStop()
+        {
+            try {
+                return coreRA.IoMonitorStop();
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public double linkOutputData(int dataNo)
+        {
+            try {
+                return coreRA.LinkOutputData(dataNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public string linkOutputData2(int dataNo)
+        {
+            try {
+                return coreRA.LinkOutputData2(dataNo, 1);
+            } catch (Exception) {
+                return null;
             }
         }
 
@@ -665,10 +1021,70 @@ namespace TorbeRel.OmronCore
         }
 
         [ComVisible(true)]
+        public int loadCalibration(int calibrationNo, string fileName)
+        {
+            try {
+                return coreRA.LoadCalibration(calibrationNo, fileName);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int loadCalibrationGroup(string fileName)
+        {
+            try {
+                return coreRA.LoadCalibrationGroup(fileName);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int loadDictionary(int dictionaryNo, String fileName)
+        {
+            try {
+                return coreRA.LoadDictionary(dictionaryNo, fileName);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int loadDictionaryGroup(string fileName)
+        {
+            try {
+                return coreRA.LoadDictionaryGroup(fileName);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
         public int loadScene(int sceneNo, string fileName)
         {
             try {
                 return coreRA.LoadScene(sceneNo, fileName);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int loadSceneGroup(string fileName)
+        {
+            try {
+                return coreRA.LoadSceneGroup(fileName);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public int loadSystemData(string fileName)
+        {
+            try {
+                return coreRA.LoadSystemData(fileName);
             } catch (Exception) {
                 return -1000;
             }
@@ -695,12 +1111,122 @@ namespace TorbeRel.OmronCore
         }
 
         [ComVisible(true)]
+        public double measureItemData(int itemNo, int dataNo)
+        {
+            try {
+                return coreRA.MeasureItemData(itemNo, dataNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
         public string measureItemData2(int itemNo, int dataNo)
         {
             try {
                 return coreRA.MeasureItemData2(itemNo, dataNo, 1);
             } catch (Exception) {
                 return null;
+            }
+        }
+
+        [ComVisible(true)]
+        public string measureItemIdent(int itemNo)
+        {
+            try {
+                return coreRA.MeasureItemIdent(itemNo);
+            } catch (Exception) {
+                return null;
+            }
+        }
+
+        [ComVisible(true)]
+        public int measureItemJudge(int itemNo)
+        {
+            try {
+                return coreRA.MeasureItemJudge(itemNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public string measureItemTitle(int itemNo)
+        {
+            try {
+                return coreRA.MeasureItemTitle(itemNo);
+            } catch (Exception) {
+                return null;
+            }
+        }
+
+        [ComVisible(true)]
+        public double noprotocolOutputData(int dataNo)
+        {
+            try {
+                return coreRA.NoprotocolOutputData(dataNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public string noprotocolOutputData2(int dataNo)
+        {
+            try {
+                return coreRA.NoprotocolOutputData2(dataNo, 1);
+            } catch (Exception) {
+                return null;
+            }
+        }
+
+        [ComVisible(true)]
+        public double parallelData(int dataNo)
+        {
+            try {
+                return coreRA.ParallelData(dataNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public string parallelData2(int dataNo)
+        {
+            try {
+                return coreRA.ParallelData2(dataNo, 1);
+            } catch (Exception) {
+                return null;
+            }
+        }
+
+        [ComVisible(true)]
+        public double parallelJudgeData(int dataNo)
+        {
+            try {
+                return coreRA.ParallelJudgeData(dataNo);
+            } catch (Exception) {
+                return -1000;
+            }
+        }
+
+        [ComVisible(true)]
+        public string parallelJudgeData2(int dataNo)
+        {
+            try {
+                return coreRA.ParallelJudgeData2(dataNo, 1);
+            } catch (Exception) {
+                return null;
+            }
+        }
+
+        [ComVisible(true)]
+        public int positionItemCount()
+        {
+            try {
+                return coreRA.PositionItemCount();
+            } catch (Exception) {
+                return -1000;
             }
         }
 

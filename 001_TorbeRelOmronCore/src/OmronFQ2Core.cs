@@ -1,9 +1,6 @@
 using System;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using OmronFQ2;
-using OmronFQ2.Container;
-using OmronFQ2.Element;
 
 namespace TorbeRel.OmronCore
 {
