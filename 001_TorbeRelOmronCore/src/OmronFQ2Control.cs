@@ -276,7 +276,8 @@ namespace TorbeRel.OmronCore
                     a = (float)dispData.Text.TextData[4].GetReal();
                 }
 
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmNew)) {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmNew))
+                using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12)) {
                     // stat meanings: 1 draws a crosshair, 0 means no mark was found, greater than
                     // 1 is the number of marks found, and negative means the data could not be
                     // used.
@@ -298,11 +299,11 @@ namespace TorbeRel.OmronCore
                             g.DrawLine(pen, new System.Drawing.PointF(width / 2.0f, height / 2.0f - 10), new System.Drawing.PointF(width / 2.0f, height / 2.0f + 10));
                         }
                     } else if (stat == 0.0f) {
-                        g.DrawString("Not found", new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12), System.Drawing.Brushes.Red, 10, 10);
+                        g.DrawString("Not found", font, System.Drawing.Brushes.Red, 10, 10);
                     } else if (stat > 0) {
-                        g.DrawString(String.Format("multiple marks found ({0})", stat), new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12), System.Drawing.Brushes.Red, 10, 10);
+                        g.DrawString(String.Format("multiple marks found ({0})", stat), font, System.Drawing.Brushes.Red, 10, 10);
                     } else {
-                        g.DrawString(String.Format("camera error {0}", stat), new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12), System.Drawing.Brushes.Red, 10, 10);
+                        g.DrawString(String.Format("camera error {0}", stat), font, System.Drawing.Brushes.Red, 10, 10);
                     }
                 }
 

@@ -270,7 +270,20 @@ namespace TorbeRel.OmronView
             }
 
             // Rebuilt on every paint; pixels outside it are neither shown nor hit by the mouse.
+            Region oldRegion = this.Region;
             this.Region = new Region(rgnPath);
+            if (oldRegion != null)
+            {
+                oldRegion.Dispose();
+            }
+
+            rgnPath.Dispose();
+            circlePath.Dispose();
+            rectPath.Dispose();
+            if (orgMatrix != null)
+            {
+                orgMatrix.Dispose();
+            }
 
         }
     }

@@ -49,6 +49,12 @@ namespace TorbeRel.OmronTests
                 host.View.SetCrossHairsPosition(true, 0, 0, 0);
                 Assert.Equal(new SizeF(70, 70), host.Overlay().Size);
                 Assert.Equal(Color.Yellow, host.CrossHairs.BackColor);
+                // each repaint releases the region it replaces
+                Region replaced = host.CrossHairs.Region;
+                host.View.SetCrossHairsPosition(true, 10, 0, 0);
+                using (Graphics g = host.CrossHairs.CreateGraphics()) {
+                    Assert.Throws<System.ArgumentException>(() => replaced.GetBounds(g));
+                }
                 host.View.CrossHairsCircleRadius = 50;
                 host.View.CrossHairsCircleVisible = true;
                 Assert.Equal(101, host.Overlay().Width, 0);
