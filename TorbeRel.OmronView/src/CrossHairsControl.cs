@@ -197,14 +197,14 @@ namespace TorbeRel.OmronView
             
             // In mode 2 an invalid measurement leaves rgnPath empty, which hides the whole
             // overlay.
-            if ((mode != 2) || measurementValid == true)
+            if ((mode != 2) || measurementValid)
             {
                 // Uses the smaller scale ratio: 752 x 480 gives 1, and 376 x 480 gives 376 / 752 =
                 // 0.5.
                 if (mode == 2)
                 {
                     // 画素寸法が小さいほうの比率を使用
-                    float posScale = ((float)Width * (float)OmronViewControl.CameraResolutionY) >= ((float)Height * (float)OmronViewControl.CameraResolutionX) ? (float)Height / (float)OmronViewControl.CameraResolutionY : (float)Width / (float)OmronViewControl.CameraResolutionX;
+                    float posScale = Width * OmronViewControl.CameraResolutionY >= Height * OmronViewControl.CameraResolutionX ? (float)Height / OmronViewControl.CameraResolutionY : (float)Width / OmronViewControl.CameraResolutionX;
                     orgMatrix = new Matrix();
                     // Y and angle are negated because screen Y grows downward. RotateAt is
                     // prepended, so points are rotated about the center first and then shifted.
