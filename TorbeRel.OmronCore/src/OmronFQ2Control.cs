@@ -521,8 +521,7 @@ namespace TorbeRel.OmronCore
                 if (!String.IsNullOrEmpty(sensorIp)) {
                     IpAddress = sensorIp;
                 }
-                int rc = coreRA.ConnectStart();
-                return rc;
+                return coreRA.ConnectStart();
 
             } catch (Exception e) {
                 return -1000;
